@@ -44,6 +44,16 @@ internal class Dali102Feature : Dali102Script
         LockMemoryBank(FEATURE_MB, node);
     }
 
+    /// <summary>
+    /// Sends the node the reset command, then reads the bank again, so the reset brings the data
+    /// back into the tables.
+    /// </summary>
+    protected override void PerformUpdate_ResetData(NetworkNode node)
+    {
+        ResetNode(node);
+        OnReadValueRequest(node);
+    }
+
     private void OnReadDaliConfiguration(CommunicationMessage message)
     {
         // Bytes 10 and 11 hold the group mask with the high byte first. Reversing on little-endian

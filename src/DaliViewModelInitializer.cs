@@ -42,11 +42,11 @@ internal static class DaliViewModelInitializer
 
         if (properties.MinimumDimLevel != null)
         {
-            // The lower bound is set before Value so that assigning the device level is checked
-            // against the new limits.
+            // The lower bound is the arc power of the device's minimum dim level, and Value takes
+            // that same arc power, so the model stays within its limits.
             model.MinLevel.Min = (byte)Utility.Dali.LightLevelToArcPower(properties.MinimumDimLevel.Value);
             model.MinLevel.Max = model.MaxLevel.Value;
-            model.MinLevel.Value = (byte)properties.MinimumDimLevel.Value;
+            model.MinLevel.Value = model.MinLevel.Min;
 
             // Raise the max level's floor only after the min level is settled, keeping min no
             // greater than max.

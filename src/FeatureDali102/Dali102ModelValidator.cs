@@ -11,6 +11,11 @@ namespace FeatureDali102
     public static class Dali102ModelValidator
     {
         /// <summary>
+        /// The operating mode of a new model: 0, the mode that ValidateParameters lets through.
+        /// </summary>
+        internal const byte OperatingModeDefaultValue = 0;
+
+        /// <summary>
         /// Validates the properties and marks the invalid ones.
         /// </summary>
         /// <param name="viewModel">The view model to validate.</param>
