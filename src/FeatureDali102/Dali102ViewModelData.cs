@@ -444,105 +444,84 @@ namespace FeatureDali102
         /// </summary>
         private void SetParameterRestrictions()
         {
-            var minLevelParameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.MinLevel];
-            var maxLevelParameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.MaxLevel];
-            var powerOnLevelParameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.PowerOnLevel];
-            var systemFailureLevelParameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.SystemFailureLevel];
-            var scene0Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene0];
-            var scene1Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene1];
-            var scene2Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene2];
-            var scene3Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene3];
-            var scene4Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene4];
-            var scene5Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene5];
-            var scene6Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene6];
-            var scene7Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene7];
-            var scene8Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene8];
-            var scene9Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene9];
-            var scene10Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene10];
-            var scene11Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene11];
-            var scene12Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene12];
-            var scene13Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene13];
-            var scene14Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene14];
-            var scene15Parameter = (Parameter<byte>)Parameters[FeatureSet.Dali102.Scene15];
-
             // MinLevel must be at least 1; only the lower bound is set here, so its upper bound
             // stays as the Parameter default.
-            minLevelParameter.Min = 1;
-            minLevelParameter.Value = 1;
+            MinLevel.Min = 1;
+            MinLevel.Value = 1;
 
-            powerOnLevelParameter.Max = 255;
-            powerOnLevelParameter.Min = 0;
+            PowerOnLevel.Max = 255;
+            PowerOnLevel.Min = 0;
             // The power-on level allows the full byte range 0 to 255 but defaults to 254, not 255.
-            powerOnLevelParameter.Value = 254;
+            PowerOnLevel.Value = 254;
 
-            systemFailureLevelParameter.Max = 255;
-            systemFailureLevelParameter.Min = 0;
-            systemFailureLevelParameter.Value = 254;
+            SystemFailureLevel.Max = 255;
+            SystemFailureLevel.Min = 0;
+            SystemFailureLevel.Value = 254;
 
-            scene0Parameter.Max = 255;
-            scene0Parameter.Min = 0;
+            Scene0.Max = 255;
+            Scene0.Min = 0;
             // Each scene defaults to 255, the top of its range.
-            scene0Parameter.Value = 255;
+            Scene0.Value = 255;
 
-            scene1Parameter.Max = 255;
-            scene1Parameter.Min = 0;
-            scene1Parameter.Value = 255;
+            Scene1.Max = 255;
+            Scene1.Min = 0;
+            Scene1.Value = 255;
 
-            scene2Parameter.Max = 255;
-            scene2Parameter.Min = 0;
-            scene2Parameter.Value = 255;
+            Scene2.Max = 255;
+            Scene2.Min = 0;
+            Scene2.Value = 255;
 
-            scene3Parameter.Max = 255;
-            scene3Parameter.Min = 0;
-            scene3Parameter.Value = 255;
+            Scene3.Max = 255;
+            Scene3.Min = 0;
+            Scene3.Value = 255;
 
-            scene4Parameter.Max = 255;
-            scene4Parameter.Min = 0;
-            scene4Parameter.Value = 255;
+            Scene4.Max = 255;
+            Scene4.Min = 0;
+            Scene4.Value = 255;
 
-            scene5Parameter.Max = 255;
-            scene5Parameter.Min = 0;
-            scene5Parameter.Value = 255;
+            Scene5.Max = 255;
+            Scene5.Min = 0;
+            Scene5.Value = 255;
 
-            scene6Parameter.Max = 255;
-            scene6Parameter.Min = 0;
-            scene6Parameter.Value = 255;
+            Scene6.Max = 255;
+            Scene6.Min = 0;
+            Scene6.Value = 255;
 
-            scene7Parameter.Max = 255;
-            scene7Parameter.Min = 0;
-            scene7Parameter.Value = 255;
+            Scene7.Max = 255;
+            Scene7.Min = 0;
+            Scene7.Value = 255;
 
-            scene8Parameter.Max = 255;
-            scene8Parameter.Min = 0;
-            scene8Parameter.Value = 255;
+            Scene8.Max = 255;
+            Scene8.Min = 0;
+            Scene8.Value = 255;
 
-            scene9Parameter.Max = 255;
-            scene9Parameter.Min = 0;
-            scene9Parameter.Value = 255;
+            Scene9.Max = 255;
+            Scene9.Min = 0;
+            Scene9.Value = 255;
 
-            scene10Parameter.Max = 255;
-            scene10Parameter.Min = 0;
-            scene10Parameter.Value = 255;
+            Scene10.Max = 255;
+            Scene10.Min = 0;
+            Scene10.Value = 255;
 
-            scene11Parameter.Max = 255;
-            scene11Parameter.Min = 0;
-            scene11Parameter.Value = 255;
+            Scene11.Max = 255;
+            Scene11.Min = 0;
+            Scene11.Value = 255;
 
-            scene12Parameter.Max = 255;
-            scene12Parameter.Min = 0;
-            scene12Parameter.Value = 255;
+            Scene12.Max = 255;
+            Scene12.Min = 0;
+            Scene12.Value = 255;
 
-            scene13Parameter.Max = 255;
-            scene13Parameter.Min = 0;
-            scene13Parameter.Value = 255;
+            Scene13.Max = 255;
+            Scene13.Min = 0;
+            Scene13.Value = 255;
 
-            scene14Parameter.Max = 255;
-            scene14Parameter.Min = 0;
-            scene14Parameter.Value = 255;
+            Scene14.Max = 255;
+            Scene14.Min = 0;
+            Scene14.Value = 255;
 
-            scene15Parameter.Max = 255;
-            scene15Parameter.Min = 0;
-            scene15Parameter.Value = 255;
+            Scene15.Max = 255;
+            Scene15.Min = 0;
+            Scene15.Value = 255;
 
             FadeTime.Max = 15;
             FadeTime.Min = 0;
@@ -583,8 +562,8 @@ namespace FeatureDali102
             // MaxLevel gets an upper bound of 254, one less than the other level parameters, and a
             // default at that bound. It is set after all other restrictions, and its lower bound
             // is left as the Parameter default.
-            maxLevelParameter.Max = 254;
-            maxLevelParameter.Value = 254;
+            MaxLevel.Max = 254;
+            MaxLevel.Value = 254;
         }
 
         /// <summary>
