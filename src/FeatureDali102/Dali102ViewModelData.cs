@@ -342,7 +342,7 @@ namespace FeatureDali102
             // Any scene parameter in Failure makes the whole scene block report Failure; with no
             // failed scene the result is Success. Scenes are picked by a name containing "Scene",
             // so any other parameter whose name holds that text would be counted too.
-            return Parameters.Where(keyValuePair => keyValuePair.Value.Name.Contains("Scene")).Any(keyValuePair => (int)keyValuePair.Value.Status == (int)ParameterStatus.Failure)
+            return Parameters.Where(keyValuePair => keyValuePair.Value.Name.Contains("Scene")).Any(keyValuePair => keyValuePair.Value.Status == ParameterStatus.Failure)
                 ? ParameterStatus.Failure
                 : ParameterStatus.Success;
         }
@@ -354,7 +354,7 @@ namespace FeatureDali102
             // returns an empty string.
             return Parameters
                 .Where(keyValuePair => keyValuePair.Value.Name.Contains("Scene"))
-                .Where(keyValuePair => (int)keyValuePair.Value.Status == (int)ParameterStatus.Failure)
+                .Where(keyValuePair => keyValuePair.Value.Status == ParameterStatus.Failure)
                 .Aggregate(string.Empty, (current, keyValuePair) => current + Environment.NewLine + keyValuePair.Value.StatusMessage);
         }
 
@@ -370,8 +370,7 @@ namespace FeatureDali102
         /// </summary>
         public override void Copy(FeatureViewModel model)
         {
-            var model102 = model as Dali102ViewModelData;
-            if (model102 == null)
+            if (model is not Dali102ViewModelData)
             {
                 throw new ArgumentException($"Couldn't copy view model of type {model.GetType()} to {GetType()}.");
             }
@@ -575,7 +574,7 @@ namespace FeatureDali102
             // is reversed from the group number. Example: group 0 gives mask 2^15 = 32768
             // (0x8000), group 15 gives mask 1. The setter in ChangeGearGroupsValue must use the
             // same mapping or a flag written through one property reads back under another.
-            var mask = (int)Math.Pow(2, 15 - groupNumber);
+            var mask = 1 << (15 - groupNumber);
             return (GearGroups.Value & mask) > 0;
         }
 
